@@ -1,12 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using BuzzGUI.Common.Settings;
 using BuzzGUI.Interfaces;
 using BuzzGUI.Common;
 
 using Newtonsoft.Json;
-using BuzzGUI.Common.Presets;
 
 namespace Parambulator
 {

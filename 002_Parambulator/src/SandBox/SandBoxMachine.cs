@@ -7,10 +7,8 @@ using BuzzGUI.Interfaces;
 using BuzzGUI.Common;
 using Buzz.MachineInterface;
 using System.Linq.Expressions;
-using BuzzGUI.Common.InputHandling;
 using System.Runtime.CompilerServices;
 using System.Windows.Threading;
-using BuzzGUI.Common.Widgets;
 using System.ComponentModel;
 
 namespace SandBox
