@@ -112,7 +112,7 @@ namespace Parambulator
             if(AdjustSizeAction != null) AdjustSizeAction();
            
             // update Buzz with a copy of the new state
-            Statics.UpdateAction();
+            if (Statics.UpdateAction != null) Statics.UpdateAction();
 
         }
     }

@@ -27,7 +27,9 @@ namespace Parambulator
             machine_name_display.Text = machine_model.name;
 
             OKAction += handler;
-            w.Closing += (o, e) => { OKAction -= handler; };
+            System.ComponentModel.CancelEventHandler on_closing = null;
+            on_closing = (o, e) => { OKAction -= handler; w.Closing -= on_closing; };
+            w.Closing += on_closing;
             my_window = w;
             build_selector_display();
         }

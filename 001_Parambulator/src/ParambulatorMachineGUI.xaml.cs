@@ -99,6 +99,7 @@ namespace Parambulator
             if (mac == Machine)
             {
                 Global.Buzz.Song.MachineRemoved -= Song_MachineRemoved;
+                Statics.UpdateAction -= logical_machine.update_state;
             }
             else
                 update_targets(logical_machine.targets.
@@ -157,6 +158,7 @@ namespace Parambulator
                     {
                         if (display.model.machine == model.machine)
                         {
+                            display.prepare_for_deletion();
                             machine_panel.Remove(display);
                             break;
                         }
