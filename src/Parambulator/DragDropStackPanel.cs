@@ -95,7 +95,6 @@ namespace Parambulator
                     if (_realDragSource.Parent.GetType() != typeof(StackPanel)) return;
                     StackPanel source_panel = (StackPanel)_realDragSource.Parent;
                     if (source_panel.Tag.GetType() != typeof(DragDropStackPanel)) return;
-                    DragDropStackPanel source = (DragDropStackPanel)(source_panel.Tag);
                     source_panel.Children.Remove(_realDragSource);
                     sp.Children.Insert(targetindex, _realDragSource);
                 }

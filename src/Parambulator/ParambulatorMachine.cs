@@ -87,13 +87,11 @@ namespace Parambulator
 
                 // for convenience below, just get a straight list of parameters in this machine of the right group types.
                 List<IParameter> param_list = new List<IParameter>();
-                foreach (IParameterGroup parameter_group in (mm.machine).ParameterGroups)
+                foreach (IParameterGroup parameter_group in mm.machine.ParameterGroups)
                 {
                     if (parameter_group.Type == ParameterGroupType.Input) continue; // no targets in any parameter groups other than global and track    
                     foreach (IParameter pr in parameter_group.Parameters) param_list.Add(pr);
                 }
-                // a list of names is easier to match up
-                List<string> param_name_list = param_list.Select(p => p.Name).ToList();
 
                 foreach (ParameterModel pm in mm.targeted_parameter_models)
                 {
@@ -122,8 +120,7 @@ namespace Parambulator
 
             im.PropertyChanged -= Machine_PropertyChanged;
             if (!targets.Select(t => t.machine).Contains(im)) return;
-            var nt = targets.Where(m => m.machine != im).ToList();
-            targets = nt;
+            targets = targets.Where(m => m.machine != im).ToList();
         }
         #endregion
 

@@ -36,7 +36,7 @@ namespace Parambulator
             my_window.SizeToContent = SizeToContent.WidthAndHeight;
 
             // A saved top of exactly zero is read as "no saved position", so defaults are used.
-            if (logical_machine.MachineState.top == 00)
+            if (logical_machine.MachineState.top == 0)
             {
                 my_window.Top = 300F;
                 my_window.Left = 400F;
